@@ -1,0 +1,80 @@
+using System;
+using System.Data;
+using System.ServiceModel;
+using System.Configuration;
+using System.Threading;
+using System.Xml;
+
+namespace PELNEVAN
+{
+	public class Communications
+	{
+		public static INCIndex NCIndex
+		{
+			get
+			{
+				if (_NCIndex != null)
+					return _NCIndex;
+				else
+				{
+					var binding = new NetTcpBinding();
+					binding.Security.Mode = SecurityMode.None;
+					binding.Security.Transport.ProtectionLevel = System.Net.Security.ProtectionLevel.None;
+					binding.ReceiveTimeout = new TimeSpan(1, 0, 0, 0);
+					binding.SendTimeout = new TimeSpan(1, 0, 0, 0);
+					binding.ReliableSession.InactivityTimeout = new TimeSpan(1, 0, 0, 0);
+					binding.MaxReceivedMessageSize = int.MaxValue;
+					XmlDictionaryReaderQuotas xmlDicReaderQuotas = new XmlDictionaryReaderQuotas();
+					xmlDicReaderQuotas.MaxStringContentLength = int.MaxValue;
+					xmlDicReaderQuotas.MaxDepth = int.MaxValue;
+					xmlDicReaderQuotas.MaxBytesPerRead = int.MaxValue;
+					xmlDicReaderQuotas.MaxNameTableCharCount = int.MaxValue;
+					xmlDicReaderQuotas.MaxArrayLength = int.MaxValue;
+
+					ChannelFactory<INCIndex> channelFactory = new ChannelFactory<INCIndex>(binding, ConfigurationManager.AppSettings["NCTCPLogicURIBase"]);
+
+					var proxy = channelFactory.CreateChannel();
+					return proxy;
+				}
+
+			}
+			set
+			{
+				_NCIndex = value;
+			}
+		}
+		public static void InitProxy()
+		{
+			bool doRetry = false;
+			if ( Monitor.TryEnter(syncRoot))
+			   try
+			   {
+
+			   }
+			   catch (Exception ex )
+			   {
+				   StatUtil.HandleException(ex);
+				   doRetry = true;
+			   }
+			   finally
+			   {
+				   Monitor.Exit(syncRoot);
+			   }
+
+			if (doRetry)
+				try
+				{
+					NCIndex.GetServiceData(new System.Data.DataSet());
+				}
+				catch (Exception ex)
+				{
+					StatUtil.HandleException(ex);
+					System.Threading.Thread.Sleep(1000);
+					InitProxy();
+				}
+		}
+		private static INCIndex _NCIndex = null;
+		public static Object syncRoot = new Object();
+
+	}
+}
