@@ -31,7 +31,7 @@ namespace PELNEVAN
 					xmlDicReaderQuotas.MaxNameTableCharCount = int.MaxValue;
 					xmlDicReaderQuotas.MaxArrayLength = int.MaxValue;
 
-					ChannelFactory<INCIndex> channelFactory = new ChannelFactory<INCIndex>(binding, ConfigurationManager.AppSettings["NCTCPLogicURIBase"]);
+					ChannelFactory<INCIndex> channelFactory = new ChannelFactory<INCIndex>(binding, new EndpointAddress(ConfigurationManager.AppSettings["NCTCPLogicURIBase"]));
 
 					var proxy = channelFactory.CreateChannel();
 					return proxy;
