@@ -49,7 +49,10 @@ namespace PELNEVAN
 			if ( Monitor.TryEnter(syncRoot))
 			   try
 			   {
-
+				   _NCIndex = null;
+				   var proxy = NCIndex;
+				   proxy.DoNothing();
+				   NCIndex = proxy;
 			   }
 			   catch (Exception ex )
 			   {

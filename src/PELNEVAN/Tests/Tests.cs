@@ -3,7 +3,7 @@ using System.Configuration;
 using System.Data;
 using System.Diagnostics;
 using System.Linq;
-using System.Threading;
+using System.Threading.Tasks;
 using Xunit;
 
 namespace PELNEVAN
@@ -11,12 +11,15 @@ namespace PELNEVAN
 	public class Tests
 	{
 		[Fact]
-		public void NCIndexCarriesADataSetToTheConfiguredServiceAndBack()
+		public void InitProxyWaitsForTheConfiguredServiceThenKeepsAProxyThatCarriesADataSet()
 		{
+			var init = Task.Run(Communications.InitProxy);
+			Assert.False(init.Wait(2000));
 			var stub = Process.Start("mono", new[] { AppContext.BaseDirectory + "../../../../../../stubs/bin/Debug/net48/NCLogic.exe", ConfigurationManager.AppSettings["NCTCPLogicURIBase"] });
 			try
 			{
-				Thread.Sleep(3000);
+				Assert.True(init.Wait(60000));
+				Assert.Same(Communications.NCIndex, Communications.NCIndex);
 				var ds = new DataSet();
 				var dt = ds.Tables.Add("Values");
 				dt.Columns.Add("Name");
