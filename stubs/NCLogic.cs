@@ -4,6 +4,7 @@ using System;
 using System.Data;
 using System.ServiceModel;
 using System.Threading;
+using System.Xml;
 
 namespace PELNEVAN
 {
@@ -21,6 +22,7 @@ namespace PELNEVAN
 			var binding = new NetTcpBinding();
 			binding.Security.Mode = SecurityMode.None;
 			binding.MaxReceivedMessageSize = int.MaxValue;
+			binding.ReaderQuotas = XmlDictionaryReaderQuotas.Max;
 			var host = new ServiceHost(typeof(NCLogic));
 			host.AddServiceEndpoint(typeof(INCIndex), binding, args[0]);
 			host.Open();

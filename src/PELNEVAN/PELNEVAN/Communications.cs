@@ -30,6 +30,7 @@ namespace PELNEVAN
 					xmlDicReaderQuotas.MaxBytesPerRead = int.MaxValue;
 					xmlDicReaderQuotas.MaxNameTableCharCount = int.MaxValue;
 					xmlDicReaderQuotas.MaxArrayLength = int.MaxValue;
+					binding.ReaderQuotas = xmlDicReaderQuotas;
 
 					ChannelFactory<INCIndex> channelFactory = new ChannelFactory<INCIndex>(binding, new EndpointAddress(ConfigurationManager.AppSettings["NCTCPLogicURIBase"]));
 
@@ -64,16 +65,18 @@ namespace PELNEVAN
 				   Monitor.Exit(syncRoot);
 			   }
 
-			if (doRetry)
+			while (doRetry)
 				try
 				{
-					NCIndex.GetServiceData(new System.Data.DataSet());
+					var proxy = NCIndex;
+					proxy.GetServiceData(new System.Data.DataSet());
+					NCIndex = proxy;
+					doRetry = false;
 				}
 				catch (Exception ex)
 				{
 					StatUtil.HandleException(ex);
 					System.Threading.Thread.Sleep(1000);
-					InitProxy();
 				}
 		}
 		private static INCIndex _NCIndex = null;

@@ -35,7 +35,7 @@ namespace PELNEVAN
 			for (int c = 0; c < dt.Columns.Count; c++)
 			{
 				sb.Append("<th>");
-				sb.Append(dt.Columns[c].ColumnName);
+				sb.Append(System.Net.WebUtility.HtmlEncode(dt.Columns[c].ColumnName));
 				sb.Append("</th>");
 			}
 			sb.Append("</tr>");
@@ -49,7 +49,7 @@ namespace PELNEVAN
 				for (int c = 0; c < dt.Columns.Count; c++)
 				{
 					sb.Append("<td>");
-					sb.Append(dt.Rows[r][c].ToString());
+					sb.Append(System.Net.WebUtility.HtmlEncode(dt.Rows[r][c].ToString()));
 					sb.Append("</td>");
 				}
 				sb.Append("</tr>");

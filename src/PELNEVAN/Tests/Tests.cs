@@ -11,7 +11,7 @@ namespace PELNEVAN
 	public class Tests
 	{
 		[Fact]
-		public void InitProxyWaitsForTheConfiguredServiceThenKeepsAProxyThatCarriesADataSet()
+		public void InitProxyWaitsForTheConfiguredServiceThenKeepsAProxyThatCarriesADeepDataSet()
 		{
 			var init = Task.Run(Communications.InitProxy);
 			Assert.False(init.Wait(2000));
@@ -21,6 +21,12 @@ namespace PELNEVAN
 				Assert.True(init.Wait(60000));
 				Assert.Same(Communications.NCIndex, Communications.NCIndex);
 				var ds = new DataSet();
+				var tree = ds.Tables.Add("Tree");
+				tree.Columns.Add("Id");
+				tree.Columns.Add("Parent");
+				ds.Relations.Add("Tree", tree.Columns["Id"], tree.Columns["Parent"], false).Nested = true;
+				for (var r = 0; r < 200; r++)
+					tree.Rows.Add(r, r - 1);
 				var dt = ds.Tables.Add("Values");
 				dt.Columns.Add("Name");
 				dt.Columns.Add("Value");
@@ -35,7 +41,7 @@ namespace PELNEVAN
 		}
 
 		[Fact]
-		public void DataSet2htmlTableLeavesOutTopAndClassesRowsByIndex()
+		public void DataSet2htmlTableLeavesOutTopClassesRowsByIndexAndEncodesValues()
 		{
 			var ds = new DataSet();
 			var dt = ds.Tables.Add();
@@ -44,7 +50,8 @@ namespace PELNEVAN
 			dt.Rows.Add("Top", "0");
 			dt.Rows.Add("alpha", "1");
 			dt.Rows.Add("beta", "2");
-			Assert.Equal("<table style='width:100%;'><tr><th>Name</th><th>Value</th></tr><tr class='odd'><td>alpha</td><td>1</td></tr><tr class='even'><td>beta</td><td>2</td></tr></table>", StatUtil.DataSet2htmlTable(ds));
+			dt.Rows.Add("gamma", "1 < 2 & 3");
+			Assert.Equal("<table style='width:100%;'><tr><th>Name</th><th>Value</th></tr><tr class='odd'><td>alpha</td><td>1</td></tr><tr class='even'><td>beta</td><td>2</td></tr><tr class='odd'><td>gamma</td><td>1 &lt; 2 &amp; 3</td></tr></table>", StatUtil.DataSet2htmlTable(ds));
 		}
 
 		[Fact]
