@@ -34,8 +34,7 @@ namespace PELNEVAN
 
 					ChannelFactory<INCIndex> channelFactory = new ChannelFactory<INCIndex>(binding, new EndpointAddress(ConfigurationManager.AppSettings["NCTCPLogicURIBase"]));
 
-					var proxy = channelFactory.CreateChannel();
-					return proxy;
+					return channelFactory.CreateChannel();
 				}
 
 			}
