@@ -68,14 +68,14 @@ namespace PELNEVAN
 				try
 				{
 					var proxy = NCIndex;
-					proxy.GetServiceData(new System.Data.DataSet());
+					proxy.GetServiceData(new DataSet());
 					NCIndex = proxy;
 					doRetry = false;
 				}
 				catch (Exception ex)
 				{
 					StatUtil.HandleException(ex);
-					System.Threading.Thread.Sleep(1000);
+					Thread.Sleep(1000);
 				}
 		}
 		private static INCIndex _NCIndex = null;
